@@ -18,6 +18,9 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 		private static string printerName;
 		private static int printer;
 
+		// The Windows printer queue of each printer type, 1 to 3.
+		internal static readonly string[] PrinterQueues = { "", "SAMSUNG SRP-770 POP", "ZEBRA BARCODE POP", "HONEYWELL BARCODE POP" };
+
 		private System.Windows.Forms.TextBox txtCode;
 		private System.Windows.Forms.Label lblCode;
 		private System.Windows.Forms.Button btnSearch;
@@ -220,7 +223,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			// 
 			this.lblPrintStatus.Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic);
 			this.lblPrintStatus.ForeColor = System.Drawing.SystemColors.Highlight;
-			this.lblPrintStatus.Location = new System.Drawing.Point(19, 668);
+			this.lblPrintStatus.Location = new System.Drawing.Point(19, 720);
 			this.lblPrintStatus.Name = "lblPrintStatus";
 			this.lblPrintStatus.Size = new System.Drawing.Size(367, 34);
 			this.lblPrintStatus.TabIndex = 15;
@@ -532,7 +535,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			s = s + "X16,73,5,806,82" + "\r\n";
 			s = s + "X16,426,5,806,430" + "\r\n";
             s = s + "B34,446,0,1,2,4,100,N,\"" + barcodeID + "\"" + "\r\n";
-			s = s + "P1,1";
+			s = s + "P1,1" + "\r\n";
 
 			return s;
 		}
@@ -599,7 +602,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			s = s + "X16,73,5,806,82" + "\r\n";
 			s = s + "X16,426,5,806,430" + "\r\n";
             s = s + "B34,446,0,1,2,4,100,N,\"" + barcodeID + "\"" + "\r\n";
-			s = s + "P1,1";
+			s = s + "P1,1" + "\r\n";
 
 			return s;
 		}
@@ -723,13 +726,13 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 					switch (printer)
 					{
 						case 1:
-							printStatus = PrintLabel(1, "SAMSUNG SRP-770 POP");
+							printStatus = PrintLabel(1, PrinterQueues[1]);
 							break;
 						case 2:
-							printStatus = PrintLabel(2, "ZEBRA BARCODE POP");
+							printStatus = PrintLabel(2, PrinterQueues[2]);
 							break;
 						case 3:
-							printStatus = PrintLabel(3, "HONEYWELL BARCODE POP");
+							printStatus = PrintLabel(3, PrinterQueues[3]);
 							break;
 					}
 
@@ -760,7 +763,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
         /// quote would be doubled too. For example, a'b becomes a\'b and a\b becomes a\\b. A null
         /// string throws.
         /// </summary>
-        private string EscapeString(string s)
+        internal static string EscapeString(string s)
         {
             string sFinal = s;
             if (sFinal.Contains("\\"))
@@ -889,7 +892,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
             // Fixed label length passed to every printer builder.
             LabelLength = "1216";
 
-            pbStockImage.ImageLocation = "http://www.warehouse.example/Application/ImageHandler.ashx?id=" + s.StockitemID;
+            pbStockImage.ImageLocation = Properties.Settings.Default.ImageHandlerUrl + s.StockitemID;
 
             lstResponse.Items.Clear();
 
