@@ -34,6 +34,12 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			lstChoices.DataSource = processService.GetDepots().Tables[0];
 			lstChoices.DisplayMember = "Name";
 			lstChoices.ValueMember = "DepotID";
+
+			// The first depot is chosen until the user picks another.
+			if (lstChoices.Items.Count > 0)
+			{
+				lstChoices.SelectedIndex = 0;
+			}
 		}
 	}
 }

@@ -30,7 +30,7 @@ namespace BarcodePrinting.Tests
 			Action<Form> user = form =>
 			{
 				windows.Add(form.Text);
-				if (form is frmSelectList)
+				if (form is frmSelectPrinter)
 					Ui.Control<ListBox>(form, "lstChoices").SelectedIndex = 1;
 				if (form is frmBarcodePrinting)
 					form.Close();
@@ -41,13 +41,13 @@ namespace BarcodePrinting.Tests
 			Ui.Run(Main, user);
 			ApplicationSettingsBase saved = (ApplicationSettingsBase)Activator.CreateInstance(Ui.Settings.GetType());
 
-			Assert.Equal(new[] { "Popular Barcode Printing - Depot", "Popular Barcode Printing - Printer", "Popular Barcode Printing v1.3.0 - Bergen Depot - Zebra" }, windows);
-			Assert.Equal(new Guid(Ui.Bergen), saved["DepotID"]);
+			Assert.Equal(new[] { "Popular Barcode Printing - Depot", "Popular Barcode Printing - Printer", "Popular Barcode Printing v1.3.0 - Oslo Depot - Zebra" }, windows);
+			Assert.Equal(new Guid(Ui.Oslo), saved["DepotID"]);
 			Assert.Equal(2, saved["Printer"]);
 
 			windows.Clear();
 			Ui.Run(Main, user);
-			Assert.Equal(new[] { "Popular Barcode Printing v1.3.0 - Bergen Depot - Zebra" }, windows);
+			Assert.Equal(new[] { "Popular Barcode Printing v1.3.0 - Oslo Depot - Zebra" }, windows);
 		}
 
 		[Fact]

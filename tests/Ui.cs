@@ -17,6 +17,7 @@ namespace BarcodePrinting.Tests
 	/// </summary>
 	static class Ui
 	{
+		public const string Oslo = "6f1c2a34-0b7e-4c51-9a2d-3e8f5b7c9d01";
 		public const string Bergen = "a2d4e6f8-1357-4b9d-8c2e-0f1a3b5c7d92";
 		public static readonly string[] Queues = { "", "SAMSUNG SRP-770 POP", "ZEBRA BARCODE POP", "HONEYWELL BARCODE POP" };
 		public static readonly ApplicationSettingsBase Settings = (ApplicationSettingsBase)typeof(frmBarcodePrinting).Assembly
