@@ -13,11 +13,16 @@ if [ -n "$missing" ]; then
 fi
 
 run="$PWD/.run"
+spool="$run/spool"
+if [ "${1:-}" = test ]; then
+	rm -rf "$run/test"
+	spool="$run/test/spool"
+fi
 mkdir -p "$run/lib"
 dotnet build tests -c Release -nologo -v q
 dotnet build stubs/PopularWebService -c Release -nologo -v q -o "$run/web"
 gcc -shared -fPIC -o "$run/lib/libwinspool.drv.so" stubs/winspool/winspool.c
-export LD_LIBRARY_PATH="$run/lib" WINSPOOL_DIR="$run/spool"
+export LD_LIBRARY_PATH="$run/lib" WINSPOOL_DIR="$spool"
 for queue in "SAMSUNG SRP-770 POP" "ZEBRA BARCODE POP" "HONEYWELL BARCODE POP"; do
 	mkdir -p "$WINSPOOL_DIR/$queue"
 done
@@ -33,9 +38,9 @@ done
 case "${1:-}" in
 test)
 	runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-	rm -rf "$run/home" && mkdir -p "$run/home"
-	HOME="$run/home" timeout 900 xvfb-run -a mono "$runner" tests/bin/Release/net48/BarcodePrinting.Tests.dll -parallel none | tee "$run/tests.log" || status=$?
-	sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$run/tests.log" |
+	mkdir -p "$run/test/home"
+	HOME="$run/test/home" timeout 900 xvfb-run -a mono "$runner" tests/bin/Release/net48/BarcodePrinting.Tests.dll -parallel none | tee "$run/test/tests.log" || status=$?
+	sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$run/test/tests.log" |
 		while read total errors failed skipped; do
 			echo "$((total - errors - failed - skipped)) passed, $((errors + failed)) failed, $skipped skipped"
 		done

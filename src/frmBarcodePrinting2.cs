@@ -41,7 +41,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			this.lblText.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F, System.Drawing.FontStyle.Bold);
 			this.lblText.Location = new System.Drawing.Point(13, 12);
 			this.lblText.Name = "lblText";
-			this.lblText.Size = new System.Drawing.Size(321, 34);
+			this.lblText.Size = new System.Drawing.Size(230, 34);
 			this.lblText.TabIndex = 0;
 			this.lblText.Text = "Installation:";
 			// 
@@ -58,7 +58,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			this.lblQty.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F, System.Drawing.FontStyle.Bold);
 			this.lblQty.Location = new System.Drawing.Point(13, 62);
 			this.lblQty.Name = "lblQty";
-			this.lblQty.Size = new System.Drawing.Size(321, 34);
+			this.lblQty.Size = new System.Drawing.Size(230, 34);
 			this.lblQty.TabIndex = 2;
 			this.lblQty.Text = "Number of Labels:";
 			// 
@@ -101,6 +101,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			this.Controls.Add(this.lblText);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.Name = "frmBarcodePrinting2";
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Print Installation Labels";
 			this.ResumeLayout(false);
 			this.PerformLayout();

@@ -25,14 +25,18 @@ namespace BarcodePrinting.Tests
 		}
 
 		[Fact]
-		public void ExactCodeShowsItsDetailAndPicture_SelectingAnotherResultShowsThatOne()
+		public void ExactCodeShowsItsDetailAndPicture()
 		{
 			Ui.Search(form, "pop1002");
 
 			Assert.Equal(new[] { "Client: Nordic Foods", "Category: Signage", "Brand: Fresca", "Product: Shelf Wobbler", "Item: Round wobbler 10 cm", "Code: POP1002" }, Detail());
 			Assert.Equal("http://127.0.0.1:8731/ImageHandler.ashx?id=0a4b6c8d-1e2f-4a3b-9c4d-5e6f7a8b9c02", Ui.Control<PictureBox>(form, "pbStockImage").ImageLocation);
 			Assert.True(Ui.Control<Button>(form, "btnPrint").Enabled);
+		}
 
+		[Fact]
+		public void SelectingAResultShowsItsDetail()
+		{
 			Ui.Search(form, "POP");
 			Ui.Control<ListBox>(form, "lstResults").SelectedIndex = 3;
 

@@ -38,7 +38,8 @@ namespace PopularWebService
 	[ServiceContract(Namespace = "http://tempuri.org/")]
 	public class ItemService
 	{
-		private static long lastBarcodeNumber = 100000000000;
+		// Numbers go on from the start time, so that a restart does not hand out the same ones again.
+		private static long lastBarcodeNumber = DateTimeOffset.UtcNow.ToUnixTimeSeconds() * 1000;
 		private readonly PopularData data;
 
 		public ItemService(PopularData data)
