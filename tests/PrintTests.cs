@@ -65,7 +65,7 @@ namespace BarcodePrinting.Tests
 		public void QueueThatCannotBeOpenedIsAPrintingError()
 		{
 			Form form = Found(3, "POP1003");
-			string queue = Path.Combine(System.Environment.GetEnvironmentVariable("WINSPOOL_DIR"), Ui.Queues[3]);
+			string queue = Ui.Queue(3);
 			Ui.Control<TextBox>(form, "txtQty").Text = "1";
 
 			Directory.Move(queue, queue + ".off");

@@ -94,11 +94,19 @@ namespace BarcodePrinting.Tests
 		}
 
 		/// <summary>
+		/// The spool folder of the printer type's queue.
+		/// </summary>
+		public static string Queue(int printer)
+		{
+			return Path.Combine(Environment.GetEnvironmentVariable("WINSPOOL_DIR"), Queues[printer]);
+		}
+
+		/// <summary>
 		/// The documents that the action sends to the queue of the printer type.
 		/// </summary>
 		public static string[] Jobs(int printer, Action action)
 		{
-			string queue = Path.Combine(Environment.GetEnvironmentVariable("WINSPOOL_DIR"), Queues[printer]);
+			string queue = Queue(printer);
 			string[] before = Directory.GetFiles(queue);
 			action();
 			return Directory.GetFiles(queue).Except(before).Select(File.ReadAllText).ToArray();
