@@ -807,6 +807,8 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 				lstResults.Items.Clear();
 				lstResponse.Items.Clear();
 				pbStockImage.ImageLocation = "";
+				btnPrint.Enabled = false;
+				txtQty.Enabled = false;
 
 				lblLoading.Text = "Querying Web Service, Please wait...";
 				Application.DoEvents();
@@ -903,8 +905,8 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
             lstResponse.Items.Add("Item: " + Description.ToString());                        
             lstResponse.Items.Add("Code: " + StockCode.ToString());
 
-            // Printing stays disabled from Form1_Load until an item has been shown here. The
-            // quantity is cleared so an old value isn't reused.
+            // Printing stays disabled from Form1_Load, and from each new search, until an item has
+            // been shown here. The quantity is cleared so an old value isn't reused.
             cmbDepot.Enabled = true;
             btnPrint.Enabled = true;
             txtQty.Text = "";

@@ -57,6 +57,16 @@ namespace BarcodePrinting.Tests
 		}
 
 		[Fact]
+		public void ANewSearchWithoutAnExactMatchDisablesPrintingAgain()
+		{
+			Ui.Search(form, "pop2001");
+			Ui.Search(form, "pop1");
+
+			Assert.False(Ui.Control<Button>(form, "btnPrint").Enabled);
+			Assert.False(Ui.Control<TextBox>(form, "txtQty").Enabled);
+		}
+
+		[Fact]
 		public void EmptyCodeAsksForOne()
 		{
 			Assert.Equal(new[] { "Please enter a partial or full POP Code" }, Ui.Click(form, "btnSearch"));
