@@ -34,8 +34,8 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 		private System.Windows.Forms.Label lblLoading;
 		private System.Windows.Forms.PictureBox pbStockImage;
 		private System.Windows.Forms.Label lblPrintStatus;
-		private System.Windows.Forms.Button button1;
-		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Button btnInstallationLabels;
+		private System.Windows.Forms.Label lblDepot;
 		private System.Windows.Forms.ComboBox cmbDepot;
 		/// <summary>
 		/// Required designer variable.
@@ -103,8 +103,8 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			this.lblLoading = new System.Windows.Forms.Label();
 			this.pbStockImage = new System.Windows.Forms.PictureBox();
 			this.lblPrintStatus = new System.Windows.Forms.Label();
-			this.button1 = new System.Windows.Forms.Button();
-			this.label1 = new System.Windows.Forms.Label();
+			this.btnInstallationLabels = new System.Windows.Forms.Button();
+			this.lblDepot = new System.Windows.Forms.Label();
 			this.cmbDepot = new System.Windows.Forms.ComboBox();
 			((System.ComponentModel.ISupportInitialize)(this.pbStockImage)).BeginInit();
 			this.SuspendLayout();
@@ -228,24 +228,24 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			this.lblPrintStatus.Size = new System.Drawing.Size(367, 34);
 			this.lblPrintStatus.TabIndex = 15;
 			// 
-			// button1
+			// btnInstallationLabels
 			// 
-			this.button1.Location = new System.Drawing.Point(851, 728);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(370, 33);
-			this.button1.TabIndex = 16;
-			this.button1.Text = "Print Installation Labels";
-			this.button1.UseVisualStyleBackColor = true;
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.btnInstallationLabels.Location = new System.Drawing.Point(851, 728);
+			this.btnInstallationLabels.Name = "btnInstallationLabels";
+			this.btnInstallationLabels.Size = new System.Drawing.Size(370, 33);
+			this.btnInstallationLabels.TabIndex = 16;
+			this.btnInstallationLabels.Text = "Print Installation Labels";
+			this.btnInstallationLabels.UseVisualStyleBackColor = true;
+			this.btnInstallationLabels.Click += new System.EventHandler(this.btnInstallationLabels_Click);
 			// 
-			// label1
+			// lblDepot
 			// 
-			this.label1.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F, System.Drawing.FontStyle.Bold);
-			this.label1.Location = new System.Drawing.Point(15, 665);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(321, 34);
-			this.label1.TabIndex = 17;
-			this.label1.Text = "Current Depot:";
+			this.lblDepot.Font = new System.Drawing.Font("Microsoft Sans Serif", 14F, System.Drawing.FontStyle.Bold);
+			this.lblDepot.Location = new System.Drawing.Point(15, 665);
+			this.lblDepot.Name = "lblDepot";
+			this.lblDepot.Size = new System.Drawing.Size(321, 34);
+			this.lblDepot.TabIndex = 17;
+			this.lblDepot.Text = "Current Depot:";
 			// 
 			// cmbDepot
 			// 
@@ -263,8 +263,8 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			this.AutoScaleBaseSize = new System.Drawing.Size(8, 19);
 			this.ClientSize = new System.Drawing.Size(1241, 773);
 			this.Controls.Add(this.cmbDepot);
-			this.Controls.Add(this.label1);
-			this.Controls.Add(this.button1);
+			this.Controls.Add(this.lblDepot);
+			this.Controls.Add(this.btnInstallationLabels);
 			this.Controls.Add(this.lblPrintStatus);
 			this.Controls.Add(this.pbStockImage);
 			this.Controls.Add(this.lblLoading);
@@ -942,7 +942,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void btnInstallationLabels_Click(object sender, System.EventArgs e)
 		{
 			frmBarcodePrinting2 form = new frmBarcodePrinting2(printer);
 			form.ShowDialog();

@@ -13,7 +13,7 @@ namespace BarcodePrinting.Tests
 		{
 			Form form = Ui.MainForm(1);
 
-			string job = Ui.Jobs(1, () => Ui.Click(form, "button1", dialog =>
+			string job = Ui.Jobs(1, () => Ui.Click(form, "btnInstallationLabels", dialog =>
 			{
 				Ui.Control<TextBox>(dialog, "txtText").Text = "Kiosk 12, Oslo S";
 				Ui.Control<TextBox>(dialog, "txtQty").Text = "2";
