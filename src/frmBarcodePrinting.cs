@@ -282,7 +282,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
 			this.Name = "frmBarcodePrinting";
 			this.Text = "Popular Barcode Printing v1.3";
-			this.Load += new System.EventHandler(this.Form1_Load);
+			this.Load += new System.EventHandler(this.frmBarcodePrinting_Load);
 			((System.ComponentModel.ISupportInitialize)(this.pbStockImage)).EndInit();
 			this.ResumeLayout(false);
 			this.PerformLayout();
@@ -905,15 +905,15 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
             lstResponse.Items.Add("Item: " + Description.ToString());                        
             lstResponse.Items.Add("Code: " + StockCode.ToString());
 
-            // Printing stays disabled from Form1_Load, and from each new search, until an item has
-            // been shown here. The quantity is cleared so an old value isn't reused.
+            // Printing stays disabled from frmBarcodePrinting_Load, and from each new search, until an
+            // item has been shown here. The quantity is cleared so an old value isn't reused.
             cmbDepot.Enabled = true;
             btnPrint.Enabled = true;
             txtQty.Text = "";
             txtQty.Enabled = true;
 		}
 
-		private void Form1_Load(object sender, System.EventArgs e)
+		private void frmBarcodePrinting_Load(object sender, System.EventArgs e)
 		{
 			txtQty.Enabled = false;
 			cmbDepot.Enabled = false;
