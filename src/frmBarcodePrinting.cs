@@ -50,7 +50,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
         private string StockCode;
         private string LabelLength;
 
-        private string ClientStatic;
+        private string ClientID;
 
 		private int Quantity;
 
@@ -644,7 +644,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			return s;
 		}
 
-		private string PrintLabel(int printerID, string printer)
+		private string PrintLabel(int printerID, string queueName)
 		{
 			// Labels take the depot currently chosen in the combo box, which can differ from the
 			// stored depot. This throws if nothing is selected, and btnPrint_Click turns that into
@@ -693,7 +693,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			// Closing command sent after the whole batch, once per job rather than per label.
 			labelEncoded += "\r\n" + "N" + "\r\n";
 
-			if (!RawPrinterHelper.SendStringToPrinter(printer,labelEncoded))
+			if (!RawPrinterHelper.SendStringToPrinter(queueName,labelEncoded))
 			{
 				return "Printing Error";
 			}
@@ -818,7 +818,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 
 				ItemService items = new ItemService();
 
-				string[] stock = items.GetStockitemsClient(ClientStatic.ToString(), txtCode.Text);
+				string[] stock = items.GetStockitemsClient(ClientID.ToString(), txtCode.Text);
 
 				if (stock.Length == 0)
 				{
@@ -919,7 +919,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			cmbDepot.Enabled = false;
 			btnPrint.Enabled = false;
 
-			ClientStatic = "00000000-0000-0000-0000-000000000000";
+			ClientID = "00000000-0000-0000-0000-000000000000";
 
 			LoadDepots();
 		}
