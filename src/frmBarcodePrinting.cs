@@ -818,7 +818,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 
 				ItemService items = new ItemService();
 
-				string[] stock = items.GetStockitemsClient(ClientID.ToString(), txtCode.Text);
+				string[] stock = items.GetStockitemsClient(ClientID, txtCode.Text);
 
 				if (stock.Length == 0)
 				{
@@ -841,14 +841,13 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 						string[] reply = stock[i].Split('|');
 						SStockitem sitem;
 
-						sitem.Client = reply[0].ToString();	
-						sitem.Category = reply[1].ToString();	
-						sitem.Brand = reply[2].ToString();	
-						sitem.Product = reply[3].ToString();	
-						sitem.Stockitem = reply[4].ToString();	
-						sitem.Stockcode = reply[5].ToString();
-						Guid g = new Guid(reply[6].ToString());
-						sitem.StockitemID = g;
+						sitem.Client = reply[0];	
+						sitem.Category = reply[1];	
+						sitem.Brand = reply[2];	
+						sitem.Product = reply[3];	
+						sitem.Stockitem = reply[4];	
+						sitem.Stockcode = reply[5];
+						sitem.StockitemID = new Guid(reply[6]);
 
 						// An exact code match, ignoring case, is shown at once. If several rows
 						// match, the last one wins.
@@ -898,12 +897,12 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 
             lstResponse.Items.Clear();
 
-            lstResponse.Items.Add("Client: " + Client.ToString());
-            lstResponse.Items.Add("Category: " + Category.ToString());
-            lstResponse.Items.Add("Brand: " + Brand.ToString());
-            lstResponse.Items.Add("Product: " + Product.ToString());
-            lstResponse.Items.Add("Item: " + Description.ToString());                        
-            lstResponse.Items.Add("Code: " + StockCode.ToString());
+            lstResponse.Items.Add("Client: " + Client);
+            lstResponse.Items.Add("Category: " + Category);
+            lstResponse.Items.Add("Brand: " + Brand);
+            lstResponse.Items.Add("Product: " + Product);
+            lstResponse.Items.Add("Item: " + Description);                        
+            lstResponse.Items.Add("Code: " + StockCode);
 
             // Printing stays disabled from frmBarcodePrinting_Load, and from each new search, until an
             // item has been shown here. The quantity is cleared so an old value isn't reused.
@@ -919,7 +918,7 @@ namespace Evrario.Eldevik.Popular.BarcodePrinting
 			cmbDepot.Enabled = false;
 			btnPrint.Enabled = false;
 
-			ClientID = "00000000-0000-0000-0000-000000000000";
+			ClientID = Guid.Empty.ToString();
 
 			LoadDepots();
 		}
